@@ -24,6 +24,7 @@ namespace Versiculos
         private static bool _lefttimetoanswer;
         private static bool _videobeamversion;
         private static bool _senddebugdata;
+        private static bool _isfullscreen;
         private static string _helptext;
         private static string _abouttext;
         private static double _currentversiclestepheigh;
@@ -103,6 +104,12 @@ namespace Versiculos
             {
                 _senddebugdata = value;
             }
+        }
+
+        public static bool IsFullScreen
+        {
+            get { return _isfullscreen; }
+            set { _isfullscreen = value; }
         }
 
         public static string HelpText
