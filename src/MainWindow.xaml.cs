@@ -289,6 +289,7 @@ namespace Versiculos
 
                     List<Book> books = Global.Books;
 
+                    this.cbxBook.DisplayMemberPath = "NameToEval";
                     this.cbxBook.ItemsSource = books;
                     this.cbxBook.SelectedIndex = 0;
 

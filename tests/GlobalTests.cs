@@ -35,5 +35,16 @@ namespace Versiculos.Tests
 
             Assert.Equal(kept, File.Exists(LogPath));
         }
+
+        [Fact]
+        public void ShippedVersesAreQuoteAndTextWithABookOfTheList()
+        {
+            foreach (string line in File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "versiculos.txt"))
+            {
+                Assert.Matches(@"^[^|]+ \d+:\d+\|[^|]+$", line);
+                string quote = line.Split('|')[0];
+                Assert.Contains(Global.Books.Skip(1), b => b.NameToEval.ToLower() == quote.Substring(0, quote.LastIndexOf(' ')));
+            }
+        }
     }
 }
