@@ -178,7 +178,7 @@ namespace Versiculos
                         List<Verse> versiles = DtgVersicles.ItemsSource as List<Verse>;
                         Verse v = new Verse();
                         int index = (DtgVersicles.ItemsSource as List<Verse>).Count();
-                        v.id = (DtgVersicles.ItemsSource as List<Verse>).Count();
+                        v.id = versiles.Count == 0 ? 0 : versiles.Max(b => b.id) + 1;
                         v.Text = txtText.Text;
                         v.Quote = (cbxLibro.SelectedItem as Book).NameToEval + " " + txtChapter.Text + ":" + txtVerse.Text;
 
@@ -201,7 +201,15 @@ namespace Versiculos
             {
                 if (DtgVersicles.SelectedItem != null)
                 {
+                    List<Verse> versiles = DtgVersicles.ItemsSource as List<Verse>;
+                    Verse v = DtgVersicles.SelectedItem as Verse;
+                    versiles.Remove(v);
 
+                    DtgVersicles.ItemsSource = null;
+                    DtgVersicles.ItemsSource = versiles;
+                    if (currentVerse == v.id)
+                        currentVerse = null;
+                    Global.Log("Elimina versiculo: " + v.Quote);
                 }
             }
         }
