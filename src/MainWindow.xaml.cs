@@ -49,7 +49,7 @@ namespace Versiculos
         VideoBeamAdmin AdminWindow = new VideoBeamAdmin();
         bool close = false;
         public string NextVerseText = "Siguiente Versículo";
-        public string DefaultNextButtonText = "Siguiente Versículo";
+        public string DefaultNextButtonText = "Siguiente turno";
 
         #endregion
 

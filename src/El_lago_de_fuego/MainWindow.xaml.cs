@@ -52,6 +52,8 @@ namespace Versiculos
 
         private void btnFullScreen_Click(object sender, RoutedEventArgs e)
         {
+            fullscreen = !fullscreen;
+
             switch (fullscreen)
             {
                 case true:

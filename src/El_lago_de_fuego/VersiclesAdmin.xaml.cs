@@ -89,6 +89,7 @@ namespace Versiculos
             catch (Exception ex)
             {
                 Global.Log(ex.ToString());
+                DtgVersicles.ItemsSource = Versicles;
             }
         }
 
