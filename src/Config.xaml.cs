@@ -99,18 +99,18 @@ namespace Versiculos
         {
             try
             {
-                string[] vers = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "\\opciones.txt", Encoding.Default);
+                string[] lines = File.ReadAllLines(AppDomain.CurrentDomain.BaseDirectory + "\\opciones.txt", Encoding.Default);
 
-                Global.AnswerTimeout = int.Parse(vers[0]);
-                Global.CorrectAnswerPoints = int.Parse(vers[1]);
-                Global.CorrectLetterPoint = int.Parse(vers[2]);
-                Global.FontSize = int.Parse(vers[3]);
-                Global.LeftTimeToAnswer = bool.Parse(vers[4]);
+                Global.AnswerTimeout = int.Parse(lines[0]);
+                Global.CorrectAnswerPoints = int.Parse(lines[1]);
+                Global.CorrectLetterPoint = int.Parse(lines[2]);
+                Global.FontSize = int.Parse(lines[3]);
+                Global.LeftTimeToAnswer = bool.Parse(lines[4]);
 
-                Global.Numberplayers = int.Parse(vers[5]);
-                Global.Penalize = bool.Parse(vers[6]);
-                Global.SendDebugData = bool.Parse(vers[7]);
-                Global.VideoBeamVersion = bool.Parse(vers[8]);
+                Global.Numberplayers = int.Parse(lines[5]);
+                Global.Penalize = bool.Parse(lines[6]);
+                Global.SendDebugData = bool.Parse(lines[7]);
+                Global.VideoBeamVersion = bool.Parse(lines[8]);
 
                 txtanswerTimeOut.Text = Global.AnswerTimeout.ToString();
                 txtCorrectAnswerPoints.Text = Global.CorrectAnswerPoints.ToString();

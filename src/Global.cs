@@ -20,15 +20,15 @@ namespace Versiculos
         private static int _answertimeout;
         private static int _correctletterpoint;
         private static int _correctanswerpoints;
-        private static int _elapsedtimertest;
+        private static int _elapsedseconds;
         private static bool _lefttimetoanswer;
         private static bool _videobeamversion;
         private static bool _senddebugdata;
         private static bool _isfullscreen;
         private static string _helptext;
         private static string _abouttext;
-        private static double _currentversiclestepheigh;
-        private static double _currentversicleheightlimit;
+        private static double _currentversiclesteplength;
+        private static double _currentversiclelengthlimit;
 
         #endregion variables
 
@@ -72,8 +72,8 @@ namespace Versiculos
 
         public static int ElapsedSeconds
         {
-            get { return _elapsedtimertest; }
-            set { _elapsedtimertest = value; }
+            get { return _elapsedseconds; }
+            set { _elapsedseconds = value; }
         }
 
         public static bool LeftTimeToAnswer
@@ -582,14 +582,14 @@ namespace Versiculos
 
         public static double CurrentVersicleStepLength
         {
-            get { return _currentversiclestepheigh; }
-            set { _currentversiclestepheigh = value; }
+            get { return _currentversiclesteplength; }
+            set { _currentversiclesteplength = value; }
         }
 
         public static double CurrentVersicleLengthLimit
         {
-            get { return _currentversicleheightlimit; }
-            set { _currentversicleheightlimit = value; }
+            get { return _currentversiclelengthlimit; }
+            set { _currentversiclelengthlimit = value; }
         }
     }
 }

@@ -439,8 +439,7 @@ namespace Versiculos
 
         private void btnValCita_Click(object sender, RoutedEventArgs e)
         {
-            string _currentVC = this.currentVersicleQuote;
-            ShowPopupMessage(_currentVC + " es correcto! (+" + Global.CorrectAnswerPoints + " puntos)", "Información", false);
+            ShowPopupMessage(this.currentVersicleQuote + " es correcto! (+" + Global.CorrectAnswerPoints + " puntos)", "Información", false);
             this.txtVersiculo.Text = currentVersicleText;
 
             string p = Global.Numberplayers > 1 ? this.currentP.Current : "";
@@ -884,9 +883,9 @@ namespace Versiculos
                 puntajes[currentPlayer - 1] = puntajes[currentPlayer - 1] + puntos;
                 int i = 0;
                 string s = "";
-                foreach (string puntaje in Players)
+                foreach (string player in Players)
                 {
-                    s += puntaje + "= " + puntajes[i] + " | ";
+                    s += player + "= " + puntajes[i] + " | ";
                     i++;
                 }
                 this.lblPuntajes.Text = s.Substring(0, s.Length - 2);
@@ -897,9 +896,9 @@ namespace Versiculos
                 puntajes[currentPlayer - 1] = puntajes[currentPlayer - 1] + puntos;
                 int i = 0;
                 string s = "";
-                foreach (string puntaje in Players)
+                foreach (string player in Players)
                 {
-                    s += puntaje + "= " + puntajes[i] + " | ";
+                    s += player + "= " + puntajes[i] + " | ";
                     i++;
                 }
                 this.lblPuntajes.Text = s.Substring(0, s.Length - 2);

@@ -178,7 +178,7 @@ namespace Versiculos
                     {
                         List<Verse> versiles = DtgVersicles.ItemsSource as List<Verse>;
                         Verse v = new Verse();
-                        int index = (DtgVersicles.ItemsSource as List<Verse>).Count();
+                        int index = versiles.Count;
                         v.id = versiles.Count == 0 ? 0 : versiles.Max(b => b.id) + 1;
                         v.Text = txtText.Text;
                         v.Quote = (cbxLibro.SelectedItem as Book).NameToEval + " " + txtChapter.Text + ":" + txtVerse.Text;
